@@ -1,0 +1,90 @@
+using UnityEngine;
+using System.Xml;
+using System.IO;
+
+public class XMLSaver : MonoBehaviour
+{
+	
+	
+	void Start ()
+    {
+		
+	}
+	
+	
+	void Update ()
+    {
+		
+	}
+
+    /// <summary>
+    /// Writes the design name and one element per line, indexed by a "line" attribute, overwriting
+    /// the single save file.
+    /// </summary>
+    public void Save (string newName, string[] lines) {
+
+        XmlDocument doc = new XmlDocument();
+
+        XmlNode infor = doc.CreateElement("Information");
+        doc.AppendChild(infor);
+
+
+        XmlNode img = doc.CreateElement("Name");
+        img.InnerText = newName;
+        infor.AppendChild(img);
+         
+        for (int i = 0; i < lines.Length; i++) {
+            img = doc.CreateElement("Cunstruction");
+            img.InnerText = newName;
+
+            XmlAttribute nameAttr = doc.CreateAttribute("line");
+            nameAttr.Value = i.ToString();
+
+            img.Attributes.Append(nameAttr);
+            img.InnerText = lines[i];
+            infor.AppendChild(img);
+        }
+
+        doc.Save("SpaceEngineer_Data/Saves/Save.xml");
+     
+    }
+
+    public void Open() {
+        string newName = string.Empty;
+        // Only lines 0 to 14 are read; lines with other indices are ignored and missing ones stay
+        // null.
+        string[] curentConstruction = new string[15];
+
+        if (File.Exists("SpaceEngineer_Data/Saves/Save.xml")) {
+            
+
+            XmlTextReader reader = new XmlTextReader("SpaceEngineer_Data/Saves/Save.xml");
+            // Turns off external entity resolution while reading the file.
+            reader.XmlResolver = null;
+
+            while (reader.Read()) {
+
+                if (reader.IsStartElement("Name")) {
+                    if (!reader.IsEmptyElement) {
+                        newName = reader.ReadString();
+                    }
+                }
+
+                for (int i = 0; i < curentConstruction.Length; i++) {
+
+                    if(reader.IsStartElement("Cunstruction")) {
+        
+                        // The attribute is matched against each index in turn, so elements may
+                        // appear in any order.
+                        if (reader.GetAttribute("line") == i.ToString()) {
+                            curentConstruction[i] = reader.ReadString();
+                        }
+                    }
+                }
+            }
+            reader.Close();
+            // The editor is only notified when the file exists; otherwise Open does nothing.
+            Editor.instance.GetOpenConstruction(newName, curentConstruction);
+        }
+    }
+}
