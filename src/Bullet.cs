@@ -42,7 +42,7 @@ public class Bullet : MonoBehaviour
     {
         if (other.GetComponent<DestroyableObject>() != null)
         {
-            if (type == BulletType.lazer)
+            if (type == BulletType.plasma)
             {
                 Destroy(gameObject);
                 Destroy(other.gameObject);
@@ -65,7 +65,7 @@ public class Bullet : MonoBehaviour
         }
         else if(other.tag != "Ship")
         {
-            if (type == BulletType.lazer)
+            if (type == BulletType.plasma)
             {
                 Destroy(gameObject);
             }

@@ -10,7 +10,7 @@ public class MapUI : MonoBehaviour
     void Start ()
     {   
         // The caption depends on how the map was reached.
-        if (GameManager.instance.curentRoom == GameManager.Rooms.newShip) {
+        if (GameManager.instance.curentRoom == GameManager.Rooms.editor) {
             caption.text = "Выбирете миссию";
         } else {
             caption.text = "Карта";
@@ -29,7 +29,7 @@ public class MapUI : MonoBehaviour
 
     public void UIOnExitButtonClick() {
 
-        if (GameManager.instance.curentRoom == GameManager.Rooms.newShip || GameManager.instance.curentRoom == GameManager.Rooms.game) {
+        if (GameManager.instance.curentRoom == GameManager.Rooms.editor || GameManager.instance.curentRoom == GameManager.Rooms.game) {
             GameManager.instance.LoadScene ("Editor");
         } else if (GameManager.instance.curentRoom == GameManager.Rooms.startScreen) {
             GameManager.instance.LoadScene("StartScreen");
