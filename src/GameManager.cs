@@ -194,6 +194,7 @@ public class GameManager : MonoBehaviour
 
     public void ExitToMap()
     {
+        Time.timeScale = 1f;
         GameUI.instance.UIShowLoadingScreen();
 
         LoadScene("Map");
