@@ -249,7 +249,8 @@ public class JobTests
         Assert.DoesNotContain("  Menu", Play.Do("call EditorUI.UIOnMenuButtonClick\nshow\n"));
         Assert.StartsWith("scene Map", Play.Screen(Play.Do("call EditorUI.UIOnMapButtonClick\nshow\n")));
         Play.Run(Play.Flight(0, 1) + "call GameUI.UIOnExitToMenuButtonClick\nwait 0.02\n");
-        Assert.Equal(("StartScreen", null), (Player.scene, Ship));
+        Assert.Equal("StartScreen", Player.scene);
+        Assert.Null(Ship);
         Play.Run(Play.Flight(0, 1) + "call GameUI.UIOnExitGameButtonClick\n");
         Assert.True(Player.quit);
         Play.Run(Play.Editor + "call EditorUI.UIOnExitGameButtonClick\n");
