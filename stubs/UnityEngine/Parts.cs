@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public enum KeyCode { Escape, W, A, S, D, Q, E }
 
@@ -17,17 +17,8 @@ namespace UnityEngine
         internal Vector2 force;
         internal float torque;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else this.force += force;
-        }
-
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) angularVelocity += torque / mass;
-            else this.torque += torque;
-        }
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => this.force += force;
+        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) => this.torque += torque;
     }
 
     public abstract class Collider2D : Component
