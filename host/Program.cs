@@ -77,13 +77,7 @@ public partial class Host
 
     static bool IsInput(string name) => name == "Fire1" || name == "Fire2" || Enum.TryParse<KeyCode>(name, out _);
 
-    static IEnumerable<GameObject> Active(GameObject g)
-    {
-        if (!g.activeSelf) yield break;
-        yield return g;
-        for (int i = 0; i < g.transform.childCount; i++)
-            foreach (var child in Active(g.transform.GetChild(i).gameObject)) yield return child;
-    }
+    static IEnumerable<GameObject> Active(GameObject root) => Player.Tree(root).Where(g => g.activeInHierarchy);
 
     static GameObject Find(string name) => Player.roots.SelectMany(Active).FirstOrDefault(g => g.name == name);
 
