@@ -25,13 +25,17 @@ public class ConstructObject : MonoBehaviour {
     {
         if(active && !stuck)
         {
-            // The loop starts at 1, treating the first result as this block's own collider; every
-            // other result must carry ConstructObject.
+            // The results include this block's own collider, which is skipped; every other result
+            // must carry ConstructObject.
             Collider2D[] objects = Physics2D.OverlapCircleAll(transform.position, 6f);
             if(objects.Length > 1)
             {
-                for(int i = 1; i< objects.Length; i++)
+                for(int i = 0; i< objects.Length; i++)
                 {
+                    if (objects[i].gameObject == gameObject)
+                    {
+                        continue;
+                    }
                     float distance = Vector3.Distance(objects[i].transform.position, transform.position);
                     // A block 3 units away is linked to this one; one 5 units away has its line
                     // cleared; beyond 6 it is not checked.

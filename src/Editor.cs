@@ -143,10 +143,14 @@ public class Editor : MonoBehaviour {
                 }
 
                 // While held, the cast refreshes temporaryObject; if the cursor leaves the block,
-                // the last block hit keeps following the snapped cursor.
+                // the last block hit keeps following the snapped cursor. A press that starts on an
+                // empty cell moves nothing.
                 if (Input.GetButton("Fire1"))
                 {
-                    CheckCast();
+                    if (CheckCast() == false && Input.GetButtonDown("Fire1"))
+                    {
+                        temporaryObject = null;
+                    }
                 }
 
                 if (Input.GetButton("Fire1") && temporaryObject != null)

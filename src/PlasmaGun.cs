@@ -56,6 +56,7 @@ public class PlasmaGun : MonoBehaviour {
     public void Discharge()
     {
         isReady = false;
+        StopCoroutine("Shooting");
         spaceShip = null;
     }
 
@@ -70,6 +71,12 @@ public class PlasmaGun : MonoBehaviour {
         // The turret keeps tracking the cursor even while disarmed or paused.
         turet.rotation = LookAtCursor();
 
+        // A release is read even while disarmed or paused, so the shooting never outlasts it.
+        if(Input.GetButtonUp("Fire1"))
+        {
+            StopCoroutine("Shooting");
+        }
+
         if(!isReady || GameManager.instance.pause)
         {
             return;
@@ -80,11 +87,6 @@ public class PlasmaGun : MonoBehaviour {
             // Started by name so StopCoroutine with the same name can end it when the button is
             // released.
             StartCoroutine("Shooting");
-        }
-
-        if(Input.GetButtonUp("Fire1"))
-        {
-            StopCoroutine("Shooting");
         }
 	}
 

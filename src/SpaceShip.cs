@@ -15,8 +15,8 @@ public class SpaceShip : MonoBehaviour
     /// </summary>
     public delegate void Force (Key setKey);
     public delegate void StopForce (Key setKey);
-    public static event Force onForce;
-    public static event StopForce onStopForce;
+    public static event Force onForce = delegate { };
+    public static event StopForce onStopForce = delegate { };
 
     private bool empty = true;
     public Thruster[] thrusters;
@@ -160,8 +160,8 @@ public class SpaceShip : MonoBehaviour
 
 	void Update () {
 
-        // While paused, key releases are not read, so a force held at pause time stays applied
-        // after resume.
+        // While paused, key releases are not read; a force whose key was let go during the pause
+        // stops on the first frame after resume.
         if (destroy || GameManager.instance.pause) {
             return;
         }
@@ -173,10 +173,8 @@ public class SpaceShip : MonoBehaviour
         //обработка ввода с клавиатуры
         if (Input.GetKeyDown(KeyCode.S)) {
             applyUpForce = true;
-            // These events have no null check, so a key press throws unless at least one listener
-            // is subscribed.
             onForce(Key.s);
-        } else if (Input.GetKeyUp (KeyCode.S)) {
+        } else if (Input.GetKeyUp (KeyCode.S) || applyUpForce && !Input.GetKey(KeyCode.S)) {
             applyUpForce = false;
             onStopForce(Key.s);
         }
@@ -184,7 +182,7 @@ public class SpaceShip : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.W)) {
             applyDownForce = true;
             onForce(Key.w);
-        } else if (Input.GetKeyUp (KeyCode.W)){
+        } else if (Input.GetKeyUp (KeyCode.W) || applyDownForce && !Input.GetKey(KeyCode.W)){
             applyDownForce = false;
             onStopForce(Key.w);
         }
@@ -192,7 +190,7 @@ public class SpaceShip : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.A)) {
             applyLeftForce = true;
             onForce(Key.a);
-        } else if (Input.GetKeyUp(KeyCode.A)) {
+        } else if (Input.GetKeyUp(KeyCode.A) || applyLeftForce && !Input.GetKey(KeyCode.A)) {
             applyLeftForce = false;
             onStopForce(Key.a);
         }
@@ -200,7 +198,7 @@ public class SpaceShip : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.D)) {
             applyRightForce = true;
             onForce(Key.d);
-        } else if (Input.GetKeyUp(KeyCode.D)) {
+        } else if (Input.GetKeyUp(KeyCode.D) || applyRightForce && !Input.GetKey(KeyCode.D)) {
             applyRightForce = false;
             onStopForce(Key.d);
         }
@@ -210,7 +208,7 @@ public class SpaceShip : MonoBehaviour
         if (Input.GetKeyDown (KeyCode.Q)) {
             applyRightTorqueForce = true;
             onForce(Key.q);
-        } else if (Input.GetKeyUp (KeyCode.Q)) {
+        } else if (Input.GetKeyUp (KeyCode.Q) || applyRightTorqueForce && !Input.GetKey(KeyCode.Q)) {
             applyRightTorqueForce = false;
             onStopForce(Key.q);
         }
@@ -219,7 +217,7 @@ public class SpaceShip : MonoBehaviour
             applyLeftTorqueForce = true;
             onForce(Key.e);
 
-        } else if (Input.GetKeyUp (KeyCode.E)) {
+        } else if (Input.GetKeyUp (KeyCode.E) || applyLeftTorqueForce && !Input.GetKey(KeyCode.E)) {
             applyLeftTorqueForce = false;
             onStopForce(Key.e);
         }
@@ -358,14 +356,15 @@ public class SpaceShip : MonoBehaviour
 
         float deceleration = 0;
 
-        // Damage equals speed along the contact normal's axis: an axis-aligned normal uses only
-        // that velocity component, any other uses full speed.
+        // Damage equals the impact speed along the contact normal's axis: an axis-aligned normal
+        // uses only that component of the relative velocity, any other uses its full length. The
+        // body's own velocity is already stopped by the contact here.
         if (coll.contacts[0].normal.x == 0) {
-            deceleration = Mathf.Abs(rb2d.velocity.y);
+            deceleration = Mathf.Abs(coll.relativeVelocity.y);
         } else if (coll.contacts[0].normal.y == 0) {
-            deceleration = Mathf.Abs(rb2d.velocity.x); 
+            deceleration = Mathf.Abs(coll.relativeVelocity.x); 
         } else {
-            deceleration = Mathf.Abs(rb2d.velocity.magnitude);
+            deceleration = Mathf.Abs(coll.relativeVelocity.magnitude);
         }
 
         curentHealth -= deceleration;
@@ -378,7 +377,7 @@ public class SpaceShip : MonoBehaviour
     }
 
     public void RefillHealth (float value) {
-        curentHealth += value;
+        curentHealth = Mathf.Min(curentHealth + value, maxHealth);
         GameUI.instance.UIUpdateHealh(curentHealth);
     }
 

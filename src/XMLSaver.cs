@@ -58,7 +58,7 @@ public class XMLSaver : MonoBehaviour
         if (File.Exists("SpaceEngineer_Data/Saves/Save.xml")) {
             
 
-            XmlTextReader reader = new XmlTextReader("SpaceEngineer_Data/Saves/Save.xml");
+            using XmlTextReader reader = new XmlTextReader("SpaceEngineer_Data/Saves/Save.xml");
             // Turns off external entity resolution while reading the file.
             reader.XmlResolver = null;
 

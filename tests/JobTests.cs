@@ -74,6 +74,8 @@ public class JobTests
         }
         Play.Do("call EditorUI.UIChangeEditorTool 2\ncall EditorUI.UIMoveToolsHighliterPos MoveButton\nmouse 2 -4\ndown Fire1\nwait 0.04\nmouse 3 3\nwait 0.04\nup Fire1\n");
         Assert.Equal(new Vector2(3, 3), (Vector2)thruster.transform.position);
+        Play.Do("wait 0.02\nmouse -3 -3\ndown Fire1\nwait 0.04\nup Fire1\n");
+        Assert.Equal(new Vector2(3, 3), (Vector2)thruster.transform.position);
         Assert.Equal(-100, Play.Find<RectTransform>("ToolsHighlighter").localPosition.x);
         Play.Do("call EditorUI.UIChangeEditorTool 1\ncall EditorUI.UIEditorChangePrefab 0\nmouse 9 0\ndown Fire1\nwait 0.1\nup Fire1\n");
         Assert.Single(Blocks);
@@ -188,6 +190,9 @@ public class JobTests
         Assert.DoesNotContain(Object.FindObjectsOfType<DestroyableObject>(), a => a.gameObject.name == "Asteroid1");
         Play.Do("wait 2\nmouse -50 -50\ndown Fire1\nwait 0.5\nup Fire1\nwait 0.5\n");
         Assert.Equal(4, Object.FindObjectsOfType<Bullet>().Length);
+        const string escape = "down Escape\nwait 0.02\nup Escape\nwait 0.02\n";
+        Play.Do("down Fire1\nwait 0.1\n" + escape + "up Fire1\n" + escape + "wait 2.1\n");
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
         Play.Run(Play.Flight(0, 2) + "down Fire2\nwait 0.1\nup Fire2\nwait 2\n");
         Assert.Equal(new[] { "Asteroid3" }, Object.FindObjectsOfType<DestroyableObject>().Select(a => a.gameObject.name));
         Assert.NotNull(Object.FindObjectOfType<ParticleSystem>());
@@ -199,11 +204,11 @@ public class JobTests
         Play.Run(Play.Flight(0, 2) + "down W\nwait 0.04\nup W\nwait 0.1\n");
         float speed = Ship.rb2d.velocity.y;
         Play.Do("wait 6\n");
-        Assert.Equal(90 - 9 * speed, Ship.curentHealth, 3);
+        Assert.Equal(90 - speed, Ship.curentHealth, 3);
         Assert.Equal(Ship.curentHealth.ToString(), Text("Health"));
         float bar = GameUI.instance.healthBar.sizeDelta.x, share = Ship.curentHealth / 90;
         Assert.InRange(bar, 140 * share - 1.4f, 140 * share);
-        Play.Run(Play.Flight(0, 2) + "down W\nwait 0.8\nup W\n");
+        Play.Run(Play.Flight(1, 2) + "down W\nwait 0.8\nup W\n");
         Assert.Empty(Ship.GetComponentsInChildren<ConstructObject>());
         Assert.NotNull(Object.FindObjectOfType<ParticleSystem>());
         Assert.DoesNotContain("GameOverPanel", Play.Do("wait 1.5\nshow\n"));
@@ -217,8 +222,10 @@ public class JobTests
     [Fact]
     public void HealthPackAndFinish_PackHealsOnceFinishStopsTheShipAndRestarts()
     {
-        var screen = Play.Screen(Play.Run(Play.Flight(0, 1) + "down W\nwait 2.5\nup W\nshow\n"));
-        Assert.Equal(110, Ship.curentHealth);
+        Play.Run(Play.Flight(0, 1));
+        Ship.curentHealth = 50;
+        var screen = Play.Screen(Play.Do("down W\nwait 2.5\nup W\nshow\n"));
+        Assert.Equal(70, Ship.curentHealth);
         Assert.DoesNotContain("HealthPack", screen);
         Assert.Contains("  FinishPanel", screen);
         Assert.Equal(Vector2.zero, Ship.rb2d.velocity);
@@ -244,6 +251,11 @@ public class JobTests
         Assert.Null(Ship);
         Assert.Equal(9, Blocks.Length);
         Assert.Contains(Blocks, b => b.objIndex == 6 && new Vector2(0, 2).Equals((Vector2)b.transform.position));
+        var output = Play.Run(Play.Editor + "call EditorUI.UIEditorChangePrefab 0\nmouse 0 0\ndown Fire1\nwait 0.04\nup Fire1\nmouse 1 0\n" +
+            "down Fire1\nwait 0.04\nup Fire1\ncall EditorUI.UIPlayButtonPress\nwait 0.02\ncall MapUI.UILoadMission Mission1\ncall GameUI.UIOnReturnButtonClick\nwait 0.02\n");
+        Assert.DoesNotContain("error", output);
+        Assert.Null(Ship);
+        Assert.Equal(2, Blocks.Length);
         var screenMenu = Play.Screen(Play.Do("call EditorUI.UIOnMenuButtonClick\nshow\n"));
         Assert.Contains("  Menu", screenMenu);
         Assert.DoesNotContain("  Menu", Play.Do("call EditorUI.UIOnMenuButtonClick\nshow\n"));

@@ -65,6 +65,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public ContactPoint2D[] contacts;
+        public Vector2 relativeVelocity;
     }
 
     public static class Physics2D
@@ -86,6 +87,7 @@ namespace UnityEngine
         public static bool GetButton(string buttonName) => Player.held.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => Player.pressed.Contains(buttonName);
         public static bool GetButtonUp(string buttonName) => Player.released.Contains(buttonName);
+        public static bool GetKey(KeyCode key) => GetButton(key.ToString());
         public static bool GetKeyDown(KeyCode key) => GetButtonDown(key.ToString());
         public static bool GetKeyUp(KeyCode key) => GetButtonUp(key.ToString());
     }

@@ -65,6 +65,7 @@ namespace UnityEngine
         public static float Abs(float value) => Math.Abs(value);
         public static float Round(float value) => (float)Math.Round(value);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static float Min(float a, float b) => Math.Min(a, b);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         internal static string F(float value) => value.ToString("F1", CultureInfo.InvariantCulture);
     }
