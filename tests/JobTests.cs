@@ -190,8 +190,7 @@ public class JobTests
         Assert.DoesNotContain(Object.FindObjectsOfType<DestroyableObject>(), a => a.gameObject.name == "Asteroid1");
         Play.Do("wait 2\nmouse -50 -50\ndown Fire1\nwait 0.5\nup Fire1\nwait 0.5\n");
         Assert.Equal(4, Object.FindObjectsOfType<Bullet>().Length);
-        const string escape = "down Escape\nwait 0.02\nup Escape\nwait 0.02\n";
-        Play.Do("down Fire1\nwait 0.1\n" + escape + "up Fire1\n" + escape + "wait 2.1\n");
+        Play.Do("down Fire1\nwait 0.1\n" + Play.Escape + "up Fire1\n" + Play.Escape + "wait 2.1\n");
         Assert.Empty(Object.FindObjectsOfType<Bullet>());
         Play.Run(Play.Flight(0, 2) + "down Fire2\nwait 0.1\nup Fire2\nwait 2\n");
         Assert.Equal(new[] { "Asteroid3" }, Object.FindObjectsOfType<DestroyableObject>().Select(a => a.gameObject.name));
@@ -236,15 +235,14 @@ public class JobTests
     [Fact]
     public void PauseAndLeaving_EscapePausesAndEachExitDoesWithTheShipWhatItSays()
     {
-        const string escape = "down Escape\nwait 0.02\nup Escape\nwait 0.02\n";
-        var screen = Play.Screen(Play.Run(Play.Flight(0, 1) + escape + "show\n"));
+        var screen = Play.Screen(Play.Run(Play.Flight(0, 1) + Play.Escape + "show\n"));
         Assert.Contains("  PauseMenu", screen);
         Assert.Equal(0, Time.timeScale);
-        Assert.DoesNotContain("PauseMenu", Play.Do(escape + "show\n"));
+        Assert.DoesNotContain("PauseMenu", Play.Do(Play.Escape + "show\n"));
         Assert.Equal(1, Time.timeScale);
-        Play.Do(escape + "call GameUI.UIResumeButtonClick\n");
+        Play.Do(Play.Escape + "call GameUI.UIResumeButtonClick\n");
         Assert.Equal(1, Time.timeScale);
-        Play.Do(escape + "call GameUI.UIExitToMapButtonClick\nwait 0.02\n");
+        Play.Do(Play.Escape + "call GameUI.UIExitToMapButtonClick\nwait 0.02\n");
         Assert.Equal((new Vector2(0, 30), 1f), ((Vector2)Ship.transform.position, Time.timeScale));
         Assert.False(Ship.GetComponentInChildren<PlasmaGun>().isReady);
         Play.Do("call MapUI.UILoadMission Mission1\ndown W\nwait 0.3\nup W\ncall GameUI.UIOnReturnButtonClick\nwait 0.02\n");

@@ -12,6 +12,8 @@ static class Play
 {
     public const string Start = "wait 2.02\n";
     public const string Editor = Start + "call MainUI.UIOnCreateShipButtonClick\n";
+    /// <summary>One tap of Escape, which pauses or resumes a mission.</summary>
+    public const string Escape = "down Escape\nwait 0.02\nup Escape\nwait 0.02\n";
 
     /// <summary>Builds sample 0 or 1 in the editor and flies it in the mission.</summary>
     public static string Flight(int sample, int mission) =>
