@@ -36,7 +36,7 @@ public class Editor : MonoBehaviour {
         editorTools = EditorTools.Brush;
 
         // Requires an XMLSaver in the scene.
-        XML = FindObjectOfType<XMLSaver>().GetComponent<XMLSaver>();
+        XML = FindObjectOfType<XMLSaver>();
 	}
 	
 	// Update is called once per frame

@@ -94,7 +94,7 @@ public class PlasmaGun : MonoBehaviour {
     {
         while(true)
         {
-            Rigidbody2D bullet = Instantiate(projectilePrefub, projectileSpawnPoint.position, projectileSpawnPoint.rotation) as Rigidbody2D;
+            Rigidbody2D bullet = Instantiate(projectilePrefub, projectileSpawnPoint.position, projectileSpawnPoint.rotation);
             // Muzzle speed is 200 along the turret's up plus the ship's velocity, so shots keep
             // pace with a moving ship.
             bullet.velocity = (Vector2)(turet.up * 200f) + spaceShip.velocity;

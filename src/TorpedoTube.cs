@@ -47,7 +47,7 @@ public class TorpedoTube : MonoBehaviour {
 
     public void Shooting()
     {
-        Rigidbody2D bullet = Instantiate(projectilePrefub, projectileSpawnPoint.position, projectileSpawnPoint.rotation) as Rigidbody2D;
+        Rigidbody2D bullet = Instantiate(projectilePrefub, projectileSpawnPoint.position, projectileSpawnPoint.rotation);
         // Launch speed is one unit along the tube's up plus the ship's velocity, far below
         // PlasmaGun's 200.
         bullet.velocity = (Vector2)transform.up + spaceShip.velocity;
