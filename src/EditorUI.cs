@@ -123,14 +123,12 @@ public class EditorUI : MonoBehaviour
     public void UIOnMusicVolumeValueChange() {
 
         // normalizedValue maps the slider to 0..1 whatever its min and max are.
-        float valueSwich = musicSlider.normalizedValue;
-        GameManager.instance.ApplyMusicValueSetting(valueSwich);
+        GameManager.instance.ApplyMusicValueSetting(musicSlider.normalizedValue);
     }
 
     public void UIOnSoundsVolumeValueChange() {
 
-        float valueSwich = soundSlider.normalizedValue;
-        GameManager.instance.ApplySoundsValuesSetting(valueSwich);
+        GameManager.instance.ApplySoundsValuesSetting(soundSlider.normalizedValue);
     }
 
     public void ShowNotice(int code) {

@@ -46,14 +46,12 @@ public class GameUI : MonoBehaviour
 
     public void UIOnMusicVolumeValueChange() {
 
-        float valueSwich = musicSlider.normalizedValue;
-        GameManager.instance.ApplyMusicValueSetting(valueSwich);
+        GameManager.instance.ApplyMusicValueSetting(musicSlider.normalizedValue);
     }
 
     public void UIOnSoundsVolumeValueChange() {
 
-        float valueSwich = soundSlider.normalizedValue;
-        GameManager.instance.ApplySoundsValuesSetting(valueSwich);
+        GameManager.instance.ApplySoundsValuesSetting(soundSlider.normalizedValue);
     }
 
     void LateUpdate() {

@@ -79,13 +79,11 @@ public class MainUI : MonoBehaviour
 
     public void UIOnMusicVolumeValueChange() {
 
-        float valueSwich = musicSlider.normalizedValue;
-        GameManager.instance.ApplyMusicValueSetting(valueSwich);
+        GameManager.instance.ApplyMusicValueSetting(musicSlider.normalizedValue);
     }
 
     public void UIOnSoundsVolumeValueChange() {
 
-        float valueSwich = soundSlider.normalizedValue;
-        GameManager.instance.ApplySoundsValuesSetting(valueSwich);
+        GameManager.instance.ApplySoundsValuesSetting(soundSlider.normalizedValue);
     }
 }

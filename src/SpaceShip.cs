@@ -148,11 +148,7 @@ public class SpaceShip : MonoBehaviour
 
         while (true) {
 
-            Vector2 vel = rb2d.velocity; 
-            float angVel = rb2d.angularVelocity;
-            Quaternion quat = this.transform.rotation;
-
-            GameUI.instance.UIUpdateInfo(vel, angVel, quat);
+            GameUI.instance.UIUpdateInfo(rb2d.velocity, rb2d.angularVelocity, this.transform.rotation);
 
             yield return new WaitForSeconds(.2f);
         }

@@ -49,9 +49,7 @@ public class TimerScript : MonoBehaviour {
         StopCoroutine("Timer");
 
         // Encodes time as minutes * 100 + seconds; 3 min 7 s gives 307. Hours are dropped.
-        int time = (min * 100) + sec;
-
-        return time;
+        return (min * 100) + sec;
     }
 
     IEnumerator Timer() {

@@ -35,7 +35,6 @@ public class XMLSaver : MonoBehaviour
          
         for (int i = 0; i < lines.Length; i++) {
             img = doc.CreateElement("Cunstruction");
-            img.InnerText = newName;
 
             XmlAttribute nameAttr = doc.CreateAttribute("line");
             nameAttr.Value = i.ToString();
