@@ -288,8 +288,8 @@ public class SpaceShip : MonoBehaviour
     /// </summary>
     void SpeedCalculating() {
 
-        int rightAndLeftTorque = 0;
-        int noRightAndLeftTorque = 0;
+        int rightNoTorque = 0;
+        int leftNoTorque = 0;
         int up = 0;
         int down = 0;
         int left = 0;
@@ -310,7 +310,7 @@ public class SpaceShip : MonoBehaviour
                     } else if (curTorque < 0) {
                         right += Mathf.Abs(curTorque);
                     } else if (curTorque == 0) {
-                        noRightAndLeftTorque ++;
+                        leftNoTorque ++;
                     } 
                     break;
                 case Direction.right:
@@ -319,7 +319,7 @@ public class SpaceShip : MonoBehaviour
                     } else if (curTorque < 0) {
                         left += Mathf.Abs(curTorque);                       
                     } else if (curTorque == 0) {
-                        rightAndLeftTorque ++;
+                        rightNoTorque ++;
                     }
                     break;
                 case Direction.up:
@@ -336,8 +336,8 @@ public class SpaceShip : MonoBehaviour
         rightTorqueForce = 80 * right;
 
         // Each zero-torque side thruster adds 120 of side thrust, sign giving direction.
-        leftThrustForce = 120 * noRightAndLeftTorque;
-        rightThrustForce = -1f * 120 * rightAndLeftTorque;
+        leftThrustForce = 120 * leftNoTorque;
+        rightThrustForce = -1f * 120 * rightNoTorque;
 
         upThrustForce = 80 * up;
         downThrustForce = 80 * down;

@@ -25,23 +25,23 @@ public class XMLSaver : MonoBehaviour
 
         XmlDocument doc = new XmlDocument();
 
-        XmlNode infor = doc.CreateElement("Information");
-        doc.AppendChild(infor);
+        XmlNode information = doc.CreateElement("Information");
+        doc.AppendChild(information);
 
 
-        XmlNode img = doc.CreateElement("Name");
-        img.InnerText = newName;
-        infor.AppendChild(img);
+        XmlNode node = doc.CreateElement("Name");
+        node.InnerText = newName;
+        information.AppendChild(node);
          
         for (int i = 0; i < lines.Length; i++) {
-            img = doc.CreateElement("Cunstruction");
+            node = doc.CreateElement("Cunstruction");
 
-            XmlAttribute nameAttr = doc.CreateAttribute("line");
-            nameAttr.Value = i.ToString();
+            XmlAttribute lineAttr = doc.CreateAttribute("line");
+            lineAttr.Value = i.ToString();
 
-            img.Attributes.Append(nameAttr);
-            img.InnerText = lines[i];
-            infor.AppendChild(img);
+            node.Attributes.Append(lineAttr);
+            node.InnerText = lines[i];
+            information.AppendChild(node);
         }
 
         doc.Save("SpaceEngineer_Data/Saves/Save.xml");
