@@ -284,7 +284,7 @@ public class Editor : MonoBehaviour {
         Clear();
         // Sample prefabs detach their children and destroy themselves, leaving loose blocks to
         // edit. Only indices 0 and 1 show a name.
-        Instantiate(samplesPrefabs[index], new Vector3(0, 0, 0), Quaternion.identity);
+        Instantiate(samplesPrefabs[index], Vector3.zero, Quaternion.identity);
 
         if(index == 0)
         {
